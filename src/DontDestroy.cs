@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{
+
+
+
+	
+	private void Start(){
+        Object.DontDestroyOnLoad(gameObject);
+	}
+
+}

@@ -1,0 +1,5 @@
+public class GlitchData
+{
+	public string PeerID;
+	public string Data;
+}

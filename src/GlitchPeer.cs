@@ -1,0 +1,4 @@
+public class GlitchPeer
+{
+    public string PeerID;
+}
