@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Holoville.HOTween;
+using Daltara.Utils;
 
 /// <summary>
 /// Time meter. fill shows the current amount, while timeAdded and timeRemoved show the gained or

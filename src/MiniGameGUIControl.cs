@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using Holoville.HOTween;
 using TMPro;
+using Daltara.Utils;
 
 public class MiniGameGUIControl : MonoBehaviour
 {

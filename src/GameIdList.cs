@@ -1,0 +1,9 @@
+public enum GameIdList
+{
+    ePurikura,
+    eJiuJitsu,
+    eSegway,
+    eBearista,
+    ePancake,
+    eFoodCourt
+}

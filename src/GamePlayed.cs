@@ -1,0 +1,6 @@
+[System.Serializable]
+public class GamePlayed
+{
+    public int gameId;
+    public int Highscore;
+}

@@ -1,0 +1,6 @@
+public enum GameState
+{
+    eUnknown,
+    Shop,
+    State_GameIngame
+}

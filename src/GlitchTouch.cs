@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GlitchTouch
+{
+    public Vector2 position;
+}
