@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -6,6 +7,11 @@ using Xunit;
 // Job 1: start-up through AppInitializer, as the example builds the first scene.
 public class StartupTests : GameTest
 {
+    private static string Shipped([CallerFilePath] string test = "")
+    {
+        return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(test)), "src", "settings.json");
+    }
+
     private static string SettingsFile(string text)
     {
         string path = Path.GetTempFileName();
@@ -25,7 +31,7 @@ public class StartupTests : GameTest
     [Fact]
     public void StartUpReadsTheSettingsAndKeepsThemAfterARestart()
     {
-        Program.BuildMainScene("../../../../src/settings.json");
+        Program.BuildMainScene(Shipped());
         RunUntilDownloaded();
 
         Assert.True(AppInitializer.HasLoadedJSON);
@@ -37,7 +43,7 @@ public class StartupTests : GameTest
         Assert.Single(Object.FindObjectsOfType<FFADebugGUI>());
 
         // A second first scene: its AppInitializer goes, the singletons stay one each.
-        Program.BuildMainScene("../../../../src/settings.json");
+        Program.BuildMainScene(Shipped());
         Frames(2);
         Assert.Single(Object.FindObjectsOfType<AppInitializer>());
         Assert.Single(Object.FindObjectsOfType<EventController>());
