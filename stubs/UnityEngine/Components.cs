@@ -23,7 +23,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        [SerializeField] private float m_Volume = 1;
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch = 1;
         public bool loop;
         private float playedAt = -1;
