@@ -158,9 +158,7 @@ namespace Holoville.HOTween
             }
             if (a is Color)
             {
-                Color x = (Color)a;
-                Color y = (Color)b;
-                return new Color(x.r * ka + y.r * kb, x.g * ka + y.g * kb, x.b * ka + y.b * kb, x.a * ka + y.a * kb);
+                return (Color)a * ka + (Color)b * kb;
             }
             return Convert.ToSingle(a) * ka + Convert.ToSingle(b) * kb;
         }
