@@ -230,18 +230,18 @@ public class FFADebugGUI : MonoBehaviour {
 	}
 
 	public void GetAchievements50() {
-		AchievementsManager.ReportAchievement ("freefurall.pancakes.flip", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.pancakes.greatcatch", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.bearista.serve", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.bearista.spill", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.foodcourt.cheese", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.foodcourt.survive", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves15", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves50", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.purikura.photo", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.purikura.photos10", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.segway.drive", 50f, true);
-		AchievementsManager.ReportAchievement ("freefurall.segway.offroad", 50f, true);
+		AchievementsManager.ReportAchievement ("freefurall.pancakes.flip", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.pancakes.greatcatch", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.bearista.serve", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.bearista.spill", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.foodcourt.cheese", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.foodcourt.survive", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves15", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves50", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.purikura.photo", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.purikura.photos10", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.segway.drive", 0.5f, true);
+		AchievementsManager.ReportAchievement ("freefurall.segway.offroad", 0.5f, true);
 	}
 
 	public void GetAchievements100() {

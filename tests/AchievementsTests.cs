@@ -5,13 +5,13 @@ using Xunit;
 // Job 3: achievements and leaderboards reported to Game Center (its stand-in's log).
 public class AchievementsTests : GameTest
 {
-    private int Reports(string id) { return Regex.Matches(Log, "ReportAchievement freefurall." + id).Count; }
+    private int Reports(string report) { return Regex.Matches(Log, Regex.Escape("ReportAchievement " + report)).Count; }
 
     [Fact]
     public void PancakeFlipsReportTheirShare()
     {
         AchievementsManager.PancakeFlipped(100);
-        Assert.Contains("[GameCenter] ReportAchievement freefurall.pancakes.flip 25 banner:True", Log);
+        Assert.Contains("[GameCenter] ReportAchievement " + AchievementsManager.AchievementPancakeFlip + " 25 banner:True", Log);
     }
 
     [Fact]
@@ -21,13 +21,13 @@ public class AchievementsTests : GameTest
         AchievementsManager.PancakeFlipped(400);
         AchievementsManager.PancakeFlipped(1);
         AchievementsManager.SegwayDriveIncrement(5000);
-        Assert.Equal(1, Reports("pancakes.flip"));
-        Assert.Equal(0, Reports("segway.drive"));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementPancakeFlip));
+        Assert.Equal(0, Reports(AchievementsManager.AchievementSegwayDrive));
         Frames(1, 30f);
         AchievementsManager.SegwayDriveIncrement(5100);
         AchievementsManager.PancakeFlipped(1);
-        Assert.Equal(1, Reports("segway.drive"));
-        Assert.Equal(1, Reports("pancakes.flip"));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementSegwayDrive));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementPancakeFlip));
     }
 
     [Fact]
@@ -37,18 +37,18 @@ public class AchievementsTests : GameTest
         AchievementsManager.SegwayOffroadIncrement(100);
         AchievementsManager.SegwayOffroadIncrement(150);
         AchievementsManager.SegwayOffroadIncrement(175);
-        Assert.Equal(2, Reports("segway.offroad"));
-        Assert.Contains("segway.offroad 50 ", Log);
-        Assert.Contains("segway.offroad 87.5 ", Log);
+        Assert.Equal(2, Reports(AchievementsManager.AchievementSegwayOffroad));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementSegwayOffroad + " 50 "));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementSegwayOffroad + " 87.5 "));
     }
 
     [Fact]
     public void CounterRules()
     {
         AchievementsManager.PurikuraPhoto(4);
-        Assert.Equal(0, Reports("purikura.photos10"));
+        Assert.Equal(0, Reports(AchievementsManager.AchievementPurikuraPhoto10));
         AchievementsManager.PurikuraPhoto(5);
-        Assert.Contains("purikura.photos10 10 ", Log);
+        Assert.Equal(1, Reports(AchievementsManager.AchievementPurikuraPhoto10 + " 10 "));
 
         AchievementsManager.BearistaFinishCup();
         AchievementsManager.BearistaFinishCup();
@@ -58,9 +58,9 @@ public class AchievementsTests : GameTest
         AchievementsManager.NewSession();
         AchievementsManager.PancakeGreatCatch();
         AchievementsManager.PurikuraPhoto(5);
-        Assert.Equal(2, Regex.Matches(Log, "bearista.spill 10 ").Count);
-        Assert.Equal(2, Regex.Matches(Log, "greatcatch 10 ").Count);
-        Assert.Equal(2, Regex.Matches(Log, "photos10 10 ").Count);
+        Assert.Equal(2, Reports(AchievementsManager.AchievementBearistaSpill + " 10 "));
+        Assert.Equal(2, Reports(AchievementsManager.AchievementPancakeCatch + " 10 "));
+        Assert.Equal(2, Reports(AchievementsManager.AchievementPurikuraPhoto10 + " 10 "));
     }
 
     [Fact]
@@ -71,10 +71,12 @@ public class AchievementsTests : GameTest
         FFADebugGUI.Instance.ShowAchievements();
         AchievementsManager.ReportScore(AchievementsManager.LeaderboardPancakes, 1200);
         FFADebugGUI.Instance.ResetAchievements();
+        FFADebugGUI.Instance.GetAchievements50();
         Assert.Contains("[GameCenter] Authenticate", Log);
         Assert.Contains("[GameCenter] ShowLeaderboards", Log);
         Assert.Contains("[GameCenter] ShowAchievements", Log);
-        Assert.Contains("[GameCenter] ReportScore freefurall.scorepancakes 1200", Log);
+        Assert.Contains("[GameCenter] ReportScore " + AchievementsManager.LeaderboardPancakes + " 1200", Log);
         Assert.Contains("[GameCenter] ResetAchievements", Log);
+        Assert.Equal(1, Reports(AchievementsManager.AchievementBearistaServe + " 50 "));
     }
 }

@@ -75,18 +75,20 @@ public class MiniGameTests : GameTest
         Frames(2);
         AudioSource engine = Camera.main.GetComponent<MiniGameAudioControl>().Play("Engine", true);
         BearOMeter meter = Object.FindObjectOfType<BearOMeter>();
+        Assert.Equal((1f, 1f), (meter.goalFillAmount, meter.fill.fillAmount));
 
+        game.guiCtrl.UpdateProgressBar(0.4f);
         game.PauseMiniGame();
-        float fill = meter.fill.fillAmount;
+        float removed = meter.timeRemoved.fillAmount;
         Frames(30);
         Assert.True(GameController.Instance.GamePaused);
-        Assert.Equal(fill, meter.fill.fillAmount);
+        Assert.Equal(removed, meter.timeRemoved.fillAmount);
         Assert.Equal(0, engine.volume);
 
         game.PauseMiniGame();
         Frames(30);
         Assert.False(GameController.Instance.GamePaused);
-        Assert.True(meter.fill.fillAmount < fill);
+        Assert.True(meter.timeRemoved.fillAmount < removed);
         Assert.Equal(1, engine.volume);
     }
 
@@ -185,6 +187,26 @@ public class MiniGameTests : GameTest
         game.guiCtrl.SpawnFlashingMessage(false);
         Frames(20);
         Assert.Empty(Texts());
+    }
+
+    [Fact]
+    public void BonusMessagesSwingOnlyAFewDegreesEitherSideOfUpright()
+    {
+        PancakeControl game = OpenPancake();
+        Frames(1);
+        for (int i = 0; i < 10; i++) game.guiCtrl.SpawnBonusMessage(new BonusText { bonusString = "Bonus" });
+        Transform canvas = GameObject.Find("GUICanvas").transform;
+        float largest = 0;
+        for (int frame = 0; frame < 60; frame++)
+        {
+            Frames(1);
+            for (int i = 0; i < canvas.childCount; i++)
+            {
+                float z = canvas.GetChild(i).localRotation.eulerAngles.z;
+                largest = System.Math.Max(largest, System.Math.Min(z, 360 - z));
+            }
+        }
+        Assert.InRange(largest, 1, 20);
     }
 
     [Fact]

@@ -37,6 +37,12 @@ public class SoundTests : GameTest
         audio.PlayOneShot("Land");
         Assert.Equal(new[] { "Land" }, OneShots("Land"));
 
+        // loop counts from Play: the ended clip's group is idle again, and a looping clip plays past its length.
+        Frames(75);
+        Assert.Same(jump, audio.Play("Land", true, 2f, true, 0.5f));
+        Frames(75);
+        Assert.True(jump.isPlaying);
+
         // A fade is shortened by the volume: half volume is silent first.
         AudioSource engine = audio.Play("Engine", true);
         audio.FadeOutClip("Land");

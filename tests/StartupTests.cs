@@ -19,9 +19,9 @@ public class StartupTests : GameTest
         return path;
     }
 
-    private static void RunUntilDownloaded()
+    private void RunUntilDownloaded(string completed = null)
     {
-        for (int i = 0; i < 200 && !AppInitializer.HasLoadedJSON; i++)
+        for (int i = 0; i < 200 && !AppInitializer.HasLoadedJSON && !(completed != null && Log.Contains(completed)); i++)
         {
             Host.Frame();
             Thread.Sleep(5);
@@ -60,8 +60,7 @@ public class StartupTests : GameTest
     public void TextThatIsNotAJsonObjectChangesNothing()
     {
         Program.BuildMainScene(SettingsFile("[1, 2, 3]"));
-        Frames(30);
-        Thread.Sleep(50);
+        RunUntilDownloaded("Settings.json download completed");
         Frames(30);
 
         Assert.Contains("Settings.json download completed", Log);

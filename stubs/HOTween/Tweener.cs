@@ -13,6 +13,7 @@ namespace Holoville.HOTween
         private readonly TweenParms parms;
         private readonly object[] from;
         private readonly object[] to;
+        private readonly bool[] euler;
         private float time;
         private bool started;
         private bool dead;
@@ -24,6 +25,7 @@ namespace Holoville.HOTween
             this.parms = parms;
             from = new object[parms.props.Count];
             to = new object[parms.props.Count];
+            euler = new bool[parms.props.Count];
             if (isFrom && !Destroyed)
             {
                 Begin();
@@ -103,6 +105,12 @@ namespace Holoville.HOTween
             {
                 from[i] = Access(i, null);
                 to[i] = parms.props[i].relative ? Mix(from[i], parms.props[i].value, 1, 1) : parms.props[i].value;
+                if (euler[i] && !parms.props[i].relative)
+                {
+                    // An absolute rotation turns the short way round each axis.
+                    Vector3 a = (Vector3)from[i], b = (Vector3)to[i];
+                    to[i] = new Vector3(Short(a.x, b.x), Short(a.y, b.y), Short(a.z, b.z));
+                }
             }
             started = true;
         }
@@ -149,6 +157,13 @@ namespace Holoville.HOTween
             }
         }
 
+        // The angle b, turned to lie within 180 degrees of a.
+        private static float Short(float a, float b)
+        {
+            float d = (b - a) % 360;
+            return a + (d > 180 ? d - 360 : d < -180 ? d + 360 : d);
+        }
+
         // a * ka + b * kb.
         private static object Mix(object a, object b, float ka, float kb)
         {
@@ -174,6 +189,7 @@ namespace Holoville.HOTween
                 throw new ArgumentException("HOTween: no property " + name + " on " + target);
             }
             Type type = p != null ? p.PropertyType : f.FieldType;
+            euler[i] = type == typeof(Quaternion);
             if (value == null)
             {
                 value = p != null ? p.GetValue(target) : f.GetValue(target);

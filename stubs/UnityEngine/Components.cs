@@ -28,14 +28,19 @@ namespace UnityEngine
         public float pitch = 1;
         public bool loop;
         private float playedAt = -1;
+        private bool looping;
 
-        // A looping source plays until stopped, another for its clip's length.
+        // A source played looping plays until stopped, another for its clip's length; loop counts from Play.
         public bool isPlaying
         {
-            get { return playedAt >= 0 && (loop || clip != null && Time.unscaledTime < playedAt + clip.length); }
+            get { return playedAt >= 0 && (looping || clip != null && Time.unscaledTime < playedAt + clip.length); }
         }
 
-        public void Play() { playedAt = Time.unscaledTime; }
+        public void Play()
+        {
+            playedAt = Time.unscaledTime;
+            looping = loop;
+        }
 
         public void PlayOneShot(AudioClip clip) { Debug.Log("[Audio] PlayOneShot " + (clip == null ? "null" : clip.name)); }
     }

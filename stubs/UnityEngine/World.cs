@@ -36,6 +36,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int frameCount;
+        private static bool loading;
 
         internal static MethodInfo Method(Type type, string name)
         {
@@ -76,7 +77,7 @@ namespace UnityEngine
 
         internal static void Wake(Component c)
         {
-            if (!(c is MonoBehaviour b) || b.awoken) return;
+            if (loading || !(c is MonoBehaviour b) || b.awoken) return;
             b.awoken = true;
             Send(b, "Awake");
             if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
@@ -266,7 +267,21 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.Where(go => go.transform.parent == null && !go.keep).ToList()) DestroyNow(go);
             Application.loadedLevel = level;
-            Host.levelBuilder?.Invoke(level);
+            // As Unity, the whole level is built before its objects wake, in the order they were made.
+            int first = objects.Count;
+            loading = true;
+            try
+            {
+                Host.levelBuilder?.Invoke(level);
+            }
+            finally
+            {
+                loading = false;
+            }
+            foreach (GameObject go in objects.Skip(first).Where(go => go.activeInHierarchy && !go.destroyed).ToList())
+            {
+                foreach (Component c in go.components.ToList()) Wake(c);
+            }
             SendAll("OnLevelWasLoaded", level);
         }
 
