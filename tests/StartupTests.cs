@@ -19,13 +19,15 @@ public class StartupTests : GameTest
         return path;
     }
 
-    private void RunUntilDownloaded(string completed = null)
+    // Frames until the settings download has completed, with a bound, then frames for their parsing.
+    private void RunUntilDownloaded()
     {
-        for (int i = 0; i < 200 && !AppInitializer.HasLoadedJSON && !(completed != null && Log.Contains(completed)); i++)
+        for (int i = 0; i < 200 && !Log.Contains("Settings.json download completed"); i++)
         {
             Host.Frame();
             Thread.Sleep(5);
         }
+        Frames(30);
     }
 
     [Fact]
@@ -60,8 +62,7 @@ public class StartupTests : GameTest
     public void TextThatIsNotAJsonObjectChangesNothing()
     {
         Program.BuildMainScene(SettingsFile("[1, 2, 3]"));
-        RunUntilDownloaded("Settings.json download completed");
-        Frames(30);
+        RunUntilDownloaded();
 
         Assert.Contains("Settings.json download completed", Log);
         Assert.False(AppInitializer.HasLoadedJSON);
