@@ -62,8 +62,8 @@ public class AchievementsManager
 	//No. of perfect moves 
 	private static int jiujitsuMovesCounter = 0;
 	private static int jiujitsuConsecutiveMovesCounter = 0;
-	private const int jiuJitsuFirstMoveMax = 5;
-	private const int jiuJitsuSecondMoveMax = 5;
+	private const int jiuJitsuFirstMoveMax = 15;
+	private const int jiuJitsuSecondMoveMax = 50;
 	//Total photos
 	private static int purikuraPhotoCounter = 0;
 	private const int purikuraPhotoMax = 10;
@@ -121,8 +121,8 @@ public class AchievementsManager
 	}
 
 	/// <summary>
-	/// Clears the session counters and both cooldown timestamps. The consecutive jiu-jitsu count is
-	/// cleared only by JiujitsuConsecutivePerfectMoveReset.
+	/// Clears the session counters, their last-report markers and both cooldown timestamps. The
+	/// consecutive jiu-jitsu count is cleared only by JiujitsuConsecutivePerfectMoveReset.
 	/// </summary>
 	public static void NewSession()
 	{
@@ -139,6 +139,9 @@ public class AchievementsManager
 		foodcourtSurviveTimer = 0;
 		lastAchevementReportTime = 0;
 		lastAchevementOffroadReportTime = 0;
+		segwayOffroadLastReport = 0;
+		segwayDriveLastReport = 0;
+		foodcourtSurviveLastReport = 0;
 	}
 
 	public static void PancakeFlipped(int pancakesCurrentFlips)

@@ -150,7 +150,7 @@ public class BearOMeter : MonoBehaviour
 		{
 			(transform as RectTransform).anchoredPosition = startPosition.addVector2(Random.insideUnitCircle * 0.5f);
 			transform.rotation = Quaternion.Euler(0,0,Random.Range(178,182));
-
+			transform.localScale = new Vector3(-1, 1, 1);
 		}
 		else
 		{

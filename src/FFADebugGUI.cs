@@ -115,8 +115,7 @@ public class FFADebugGUI : MonoBehaviour {
 			}
 		}
 
-		// Both corners must be held at once. Hold time adds up across separate holds and resets
-		// only when the overlay opens, so a total of 1.5 s opens it.
+		// Both corners must be held at once for 1.5 s; letting go starts the hold again.
 		if (topRightTouch && bottomLeftTouch) {
 			currTouchTimer += Time.deltaTime;
 			if (currTouchTimer > touchTimeNeeded) {
@@ -124,6 +123,8 @@ public class FFADebugGUI : MonoBehaviour {
 				currTouchTimer = 0.0f;
 				return;
 			}
+		} else {
+			currTouchTimer = 0.0f;
 		}
 
 		// Holding O opens the overlay every frame. It does not toggle like F.
@@ -337,6 +338,7 @@ public class FFADebugGUI : MonoBehaviour {
 
 	public void PauseTimer() {
 		MiniGameControl control = GameObject.FindObjectOfType<MiniGameControl>();
+		if (control == null) return;
 
 		// Exact type checks, so a subclass of these controllers is not matched.
 		if (control.GetType () == typeof (PurakuriController)) {

@@ -86,8 +86,7 @@ public class MiniGameAudioControl : MonoBehaviour
             }
             
 
-            // Add throws on a duplicate name, so clip names must be unique.
-            audioGroupsIdxs.Add(clipNameRef.name, clipNameRef.groupIdx);
+            audioGroupsIdxs.TryAdd(clipNameRef.name, clipNameRef.groupIdx);
         }
 
         // A separate source is used for voice lines, so group fades never change their volume.
@@ -280,6 +279,7 @@ public class MiniGameAudioControl : MonoBehaviour
             {
                 audioSource.source.volume = Mathf.Pow(fadeTimer / fadeDuration,2f);
                 fadeTimer -= Time.smoothDeltaTime;
+                fadeTimer = fadeTimer < 0 ? 0 : fadeTimer;
 
                 yield return null;
             }
@@ -309,6 +309,7 @@ public class MiniGameAudioControl : MonoBehaviour
             {
                 audioSource.source.volume = 1 - Mathf.Pow(fadeTimer / fadeDuration,2f);
                 fadeTimer -= Time.smoothDeltaTime;
+                fadeTimer = fadeTimer < 0 ? 0 : fadeTimer;
 
                 yield return null;
             }

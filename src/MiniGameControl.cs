@@ -138,7 +138,7 @@ public abstract class MiniGameControl : MonoBehaviour {
 		Time.timeScale = gamePaused ? 0 : 1;
 
 
-		Camera.main.GetComponent<MiniGameAudioControl>().GamePaused( gamePaused );
+		audioCtrl.GamePaused( gamePaused );
 	}
 
 	public void StartMiniGame(){

@@ -126,7 +126,6 @@ public class MiniGameGUIControl : MonoBehaviour
 
         audioCtrl.PlayBonusSound();
 
-        screenPos = new Vector2(Screen.width / 2f, Screen.height / 2f);
         bonusText.color = new Color(235.0f / 255.0f, 221.0f / 255.0f, 29.0f / 255.0f);
         bonusText.fontSize = L_FONT_SIZE;
         bonusText.duration = 0.8f;
@@ -235,7 +234,7 @@ public class MiniGameGUIControl : MonoBehaviour
                 HOTween.To(msgTrans, duration, moveUpParams);
 
                 TweenParms rotateParams = new TweenParms().
-                    Prop("localRotation", msgTrans.localPosition.withZ(-650.0f), true);
+                    Prop("localRotation", Vector3.zero.withZ(-650.0f), true);
                 HOTween.To(msgTrans, duration, rotateParams);
 
                 TweenParms nowZeroParms = new TweenParms().

@@ -41,7 +41,7 @@ public class SystemAudioController : MonoBehaviour {
                 audioSourceDict.Add(audioClip.groupIdx, sourceExt);
             }
 
-            audioGroupsIdxs.Add(audioClip.name, audioClip.groupIdx);
+            audioGroupsIdxs.TryAdd(audioClip.name, audioClip.groupIdx);
         }
     }
 

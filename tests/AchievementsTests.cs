@@ -61,6 +61,10 @@ public class AchievementsTests : GameTest
         Assert.Equal(2, Reports(AchievementsManager.AchievementBearistaSpill + " 10 "));
         Assert.Equal(2, Reports(AchievementsManager.AchievementPancakeCatch + " 10 "));
         Assert.Equal(2, Reports(AchievementsManager.AchievementPurikuraPhoto10 + " 10 "));
+
+        for (int i = 0; i < 5; i++) AchievementsManager.JiujitsuPerfectMove();
+        Assert.Equal(0, Reports(AchievementsManager.AchievementJiujitsuMove15 + " 100 "));
+        Assert.Equal(1, Reports(AchievementsManager.AchievementJiuJitsuMove50 + " 10 "));
     }
 
     [Fact]

@@ -53,9 +53,12 @@ public class MasterServerTests : GameTest
             mine.StreamData("b");
             Frames(1);
             Assert.Equal(new[] { "a", "b" }, got);
+            // The same batch in the next interval is sent again.
+            mine.StreamData("a");
+            mine.StreamData("b");
             Frames(5);
         });
-        Assert.Equal(new[] { "a", "b" }, got);
+        Assert.Equal(new[] { "a", "b", "a", "b" }, got);
     }
 
     [Fact]
@@ -72,10 +75,14 @@ public class MasterServerTests : GameTest
         Assert.Empty(other.currentStreamString);
         Frames(1);
         Assert.Equal(new[] { "mine" }, got);
+        mine.StreamData("mine");
+        Frames(1);
+        Assert.Equal(new[] { "mine", "mine" }, got);
 
         UnityEngine.Object.Destroy(other.gameObject);
         Frames(1);
         Assert.Contains("[warning] [MS] Destroying MasterServerCommunicatorClient", Log);
+        Assert.Equal(new[] { mine }, MasterServerCommunicatorClient.Instances);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public class MiniGameTests : GameTest
     {
         PancakeControl game = OpenPancake();
         Frames(2);
-        AudioSource engine = Camera.main.GetComponent<MiniGameAudioControl>().Play("Engine", true);
+        AudioSource engine = Object.FindObjectOfType<MiniGameAudioControl>().Play("Engine", true);
         BearOMeter meter = Object.FindObjectOfType<BearOMeter>();
         Assert.Equal((1f, 1f), (meter.goalFillAmount, meter.fill.fillAmount));
 

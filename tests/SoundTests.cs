@@ -27,7 +27,7 @@ public class SoundTests : GameTest
     public void AMiniGamePlaysItsGroupsVoiceLinesAndFades()
     {
         OpenMiniGame<PancakeControl>(GameIdList.ePancake);
-        MiniGameAudioControl audio = Camera.main.GetComponent<MiniGameAudioControl>();
+        MiniGameAudioControl audio = Object.FindObjectOfType<MiniGameAudioControl>();
 
         // An idle group starts; a busy one only takes the settings.
         AudioSource jump = audio.Play("Jump");
@@ -51,6 +51,14 @@ public class SoundTests : GameTest
         Assert.Equal(0, jump.volume);
         Assert.True(engine.volume > 0);
         Frames(10);
+        Assert.Equal(0, engine.volume);
+
+        // A long frame ends a fade instead of passing its end.
+        audio.FadeInClip("Engine");
+        Frames(5, 0.2f);
+        Assert.Equal(1, engine.volume);
+        audio.FadeOutClip("Engine");
+        Frames(5, 0.2f);
         Assert.Equal(0, engine.volume);
 
         // Bonus lines come as a bag: each of the three once before any repeats.

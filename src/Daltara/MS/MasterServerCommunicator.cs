@@ -54,7 +54,7 @@ namespace Daltara.MS
 
             if (stream.isWriting)
             {
-                if (!lastStreamString.Equals(currentStreamString))
+                if (currentStreamString.Length > 0 || !lastStreamString.Equals(currentStreamString))
                 {
                     dataLenght = currentStreamString.Length;
                     stream.Serialize(ref dataLenght);

@@ -46,7 +46,7 @@ namespace Daltara.MS
 
             if (stream.isWriting)
             {
-                if (!lastStreamString.Equals(currentStreamString))
+                if (currentStreamString.Length > 0 || !lastStreamString.Equals(currentStreamString))
                 {
                     dataLenght = currentStreamString.Length;
                     stream.Serialize(ref dataLenght);
@@ -93,6 +93,7 @@ namespace Daltara.MS
         public void OnDestroy()
         {
             GlitchDebug.Log("[MS] Destroying MasterServerCommunicatorClient", "warning");
+            Instances.Remove(this);
         }
     }
 }
