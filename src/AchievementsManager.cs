@@ -160,13 +160,13 @@ public class AchievementsManager
 			lastAchevementReportTime = Time.time;
 		}
 		// Below the max every call reports, so 100 flips is reported as 0.25.
-		ReportAchievement(AchievementPancakeFlip, (float)pancakesFlipCounter / (float)pancakesFlipMax, true);
+		ReportAchievement(AchievementPancakeFlip, (float)pancakesFlipCounter / pancakesFlipMax, true);
 	}
 
 	public static void PancakeGreatCatch()
 	{
 		pancakesCatchCounter++;
-		ReportAchievement(AchievementPancakeCatch, (float)pancakesCatchCounter / (float)pancakesCatchMax, true);
+		ReportAchievement(AchievementPancakeCatch, (float)pancakesCatchCounter / pancakesCatchMax, true);
 	}
 
 	public static void SegwayOffroadIncrement(float magnitude)
@@ -189,7 +189,7 @@ public class AchievementsManager
 				}
 				lastAchevementOffroadReportTime = Time.time;
 			}
-			ReportAchievement(AchievementSegwayOffroad, (float)segwayOffroadCounter / (float)segwayOffroadMax, true);
+			ReportAchievement(AchievementSegwayOffroad, segwayOffroadCounter / segwayOffroadMax, true);
 		}
 	}
 
@@ -209,7 +209,7 @@ public class AchievementsManager
 				}
 				lastAchevementReportTime = Time.time;
 			}
-			ReportAchievement(AchievementSegwayDrive, (float)segwayDriveCounter / (float)segwayDriveMax, true);
+			ReportAchievement(AchievementSegwayDrive, segwayDriveCounter / segwayDriveMax, true);
 		}
 	}
 
@@ -219,8 +219,8 @@ public class AchievementsManager
 		// Both counters step together. Only the consecutive one is reset, by
 		// JiujitsuConsecutivePerfectMoveReset.
 		jiujitsuConsecutiveMovesCounter++;
-		ReportAchievement(AchievementJiujitsuMove15, (float)jiujitsuMovesCounter / (float)jiuJitsuFirstMoveMax, true);
-		ReportAchievement(AchievementJiuJitsuMove50, (float)jiujitsuConsecutiveMovesCounter / (float)jiuJitsuSecondMoveMax, true);
+		ReportAchievement(AchievementJiujitsuMove15, (float)jiujitsuMovesCounter / jiuJitsuFirstMoveMax, true);
+		ReportAchievement(AchievementJiuJitsuMove50, (float)jiujitsuConsecutiveMovesCounter / jiuJitsuSecondMoveMax, true);
 	}
 
 	public static void JiujitsuConsecutivePerfectMoveReset()
@@ -234,14 +234,14 @@ public class AchievementsManager
 		if (dropTargets >= purikuraRequiredStickerCount)
 		{
 			purikuraPhotoCounter++;
-			ReportAchievement(AchievementPurikuraPhoto10, (float)purikuraPhotoCounter / (float)purikuraPhotoMax, true);
+			ReportAchievement(AchievementPurikuraPhoto10, (float)purikuraPhotoCounter / purikuraPhotoMax, true);
 		}
 	}
 
 	public static void PurikuraRadicalPhoto()
 	{
 		purikuraRadicalPhotoCounter++;
-		ReportAchievement(AchievementPurikuraPhoto, (float)purikuraRadicalPhotoCounter / (float)purikuraRadicalPhotoConsecutiveMax, true);
+		ReportAchievement(AchievementPurikuraPhoto, (float)purikuraRadicalPhotoCounter / purikuraRadicalPhotoConsecutiveMax, true);
 	}
 
 	public static void PurikuraRadicalPhotoReset()
@@ -259,20 +259,20 @@ public class AchievementsManager
 		if (foodcourtSurviveTimer - foodcourtSurviveLastReport > 3)
 		{
 			foodcourtSurviveLastReport = foodcourtSurviveTimer;
-			ReportAchievement(AchievementFoodcourtSurvive, (float)foodcourtSurviveTimer / (float)120, true);
+			ReportAchievement(AchievementFoodcourtSurvive, foodcourtSurviveTimer / 120, true);
 		}
 	}
 
 	public static void FoodcourtCheese() 
 	{
 		foodcourtCheeseCounter++;
-		ReportAchievement(AchievementFoodcourtCheese, (float)foodcourtCheeseCounter / (float)foodcourtCheeseMax, true);
+		ReportAchievement(AchievementFoodcourtCheese, (float)foodcourtCheeseCounter / foodcourtCheeseMax, true);
 	}
 
 	public static void BearistaServe()
 	{
 		bearistaServeCounter++;
-		ReportAchievement(AchievementBearistaServe, (float)bearistaServeCounter / (float)bearistaServeMax, true);
+		ReportAchievement(AchievementBearistaServe, bearistaServeCounter / bearistaServeMax, true);
 	}
 
 	/// <summary>
@@ -281,7 +281,7 @@ public class AchievementsManager
 	public static void BearistaFinishCup()
 	{
 		bearistaSpillCounter++;
-		ReportAchievement(AchievementBearistaSpill, (float)bearistaSpillCounter / (float)bearistaSpillMax, true);
+		ReportAchievement(AchievementBearistaSpill, bearistaSpillCounter / bearistaSpillMax, true);
 	}
 
 	public static void BearistaSpill()
