@@ -96,21 +96,21 @@ public class FFADebugGUI : MonoBehaviour {
 	}
 
 	private void SecretEnabling(){
-		List<GlitchTouch> tuch = InputHelper.GetTouches();
+		List<GlitchTouch> touches = InputHelper.GetTouches();
 
 		bool bottomLeftTouch = false;
 		bool topRightTouch = false;
 
 		// Screen coordinates are integers, so the multiply runs before the divide. For example, a
 		// width of 1080 gives 1080*1/5 = 216 and 1080*4/5 = 864.
-		for(int i = 0; i < tuch.Count; i++){
-			GlitchTouch currTuch = tuch[i];
+		for(int i = 0; i < touches.Count; i++){
+			GlitchTouch currTouch = touches[i];
 
-			if (currTuch.position.x < Screen.width * 1/5 && currTuch.position.y < Screen.height * 1/5) {
+			if (currTouch.position.x < Screen.width * 1/5 && currTouch.position.y < Screen.height * 1/5) {
 				bottomLeftTouch = true;
 			}
 
-			if (currTuch.position.x > Screen.width * 4/5 && currTuch.position.y > Screen.height * 4/5) {
+			if (currTouch.position.x > Screen.width * 4/5 && currTouch.position.y > Screen.height * 4/5) {
 				topRightTouch = true;
 			}
 		}
@@ -246,18 +246,18 @@ public class FFADebugGUI : MonoBehaviour {
 	}
 
 	public void GetAchievements100() {
-		AchievementsManager.ReportAchievement ("freefurall.pancakes.flip", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.pancakes.greatcatch", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.bearista.serve", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.bearista.spill", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.foodcourt.cheese", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.foodcourt.survive", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves15", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves50", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.purikura.photo", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.purikura.photos10", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.segway.drive", maxDistAllowed, true);
-		AchievementsManager.ReportAchievement ("freefurall.segway.offroad", maxDistAllowed, true);
+		AchievementsManager.ReportAchievement ("freefurall.pancakes.flip", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.pancakes.greatcatch", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.bearista.serve", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.bearista.spill", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.foodcourt.cheese", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.foodcourt.survive", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves15", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.jiujitsu.moves50", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.purikura.photo", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.purikura.photos10", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.segway.drive", 100f, true);
+		AchievementsManager.ReportAchievement ("freefurall.segway.offroad", 100f, true);
 	}
 
 	public void GetAllItems() {
@@ -310,9 +310,9 @@ public class FFADebugGUI : MonoBehaviour {
 
 		// This catches DontDestroyOnLoad objects as well, including this overlay. Destroy is
 		// deferred, so the reload below still runs.
-		GameObject[] dontDestroyThese = GameObject.FindObjectsOfType<GameObject> ();
+		GameObject[] allObjects = GameObject.FindObjectsOfType<GameObject> ();
 		
-		foreach (GameObject go in dontDestroyThese) {
+		foreach (GameObject go in allObjects) {
 			Destroy (go);
 		}
 
