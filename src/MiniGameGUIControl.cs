@@ -168,13 +168,13 @@ public class MiniGameGUIControl : MonoBehaviour
         Vector3 endScale = msgTrans.localScale * 2.0f;
 
         //start second animation
-        TweenParms toZeroParams = new TweenParms().
+        TweenParms toEndScaleParams = new TweenParms().
             Prop("localScale", endScale).
             Ease(EaseType.EaseOutElastic, 0.1f).
             OnComplete(delegate() {
                 HideBonusText(msgTrans);
             });
-        HOTween.To(msgTrans, duration / 2, toZeroParams);
+        HOTween.To(msgTrans, duration / 2, toEndScaleParams);
 
         TweenParms anglePercentParams = new TweenParms().
             Prop("localRotation", Vector3.back * UnityEngine.Random.Range(5, 10) * sign).
@@ -258,7 +258,7 @@ public class MiniGameGUIControl : MonoBehaviour
             timer -= Time.unscaledDeltaTime;
             float timeScaler = 1.0f + Mathf.Cos(timer * 10.0f) * 0.25f * (timer / duration);
             msgTrans.localScale = startScale * timeScaler;
-            msgTrans.Translate(Vector3.up * (float)Screen.height / 800.0f, Space.World);
+            msgTrans.Translate(Vector3.up * Screen.height / 800.0f, Space.World);
             msgColor.a = timer / duration;
             msgTrans.GetComponent<TextMeshProUGUI>().color = msgColor;
 

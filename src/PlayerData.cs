@@ -39,16 +39,13 @@ public class PlayerData{
 			}
 		}
 
-		public static PlayerData Deserialize(string data) //string data
+		public static PlayerData Deserialize(string data)
 		{
-			PlayerData newPlayer = null;
-
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new AllowedTypesBinder();
 			using (MemoryStream ms = new MemoryStream (Convert.FromBase64String(data)))
 			{
-				newPlayer = (PlayerData)bf.Deserialize(ms);
-				return newPlayer;
+				return (PlayerData)bf.Deserialize(ms);
 			}
 		}
 

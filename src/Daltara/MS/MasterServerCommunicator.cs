@@ -37,7 +37,7 @@ namespace Daltara.MS
             if (OnReceiveData != null)
                 OnReceiveData(data);
             else
-                GlitchDebug.Log(string.Concat("[MS] Data came in, but no one is listening: ", data), "warning");
+                GlitchDebug.Log("[MS] Data came in, but no one is listening: " + data, "warning");
         }
 
         public void StreamData(string data)
