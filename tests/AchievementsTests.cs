@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 3: achievements and leaderboards reported to Game Center (its stand-in's log).
+// Achievements and leaderboards reported to Game Center (its stand-in's log).
 public class AchievementsTests : GameTest
 {
     private int Reports(string report) { return Regex.Matches(Log, Regex.Escape("ReportAchievement " + report)).Count; }

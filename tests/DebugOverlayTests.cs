@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 7: the debug overlay, run through its keys, touches and buttons.
+// The debug overlay, run through its keys, touches and buttons.
 public class DebugOverlayTests : GameTest
 {
     private static FFADebugGUI Overlay { get { return FFADebugGUI.Instance; } }

@@ -8,8 +8,8 @@ using Daltara.MS;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 and 14 and the multi-device countdown of job 10: copies of a NetworkView that share a
-// viewID are one object on several devices.
+// The master-server channel, player data and a mini-game's multi-device countdown: copies of a
+// NetworkView that share a viewID are one object on several devices.
 public class MasterServerTests : GameTest
 {
     private readonly List<string> got = new List<string>();

@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2, 4, 6, 10, 11: the event hub, the time meter, tilt, a mini-game's life and its messages,
+// The event hub, the time meter, tilt, a mini-game's life and its messages,
 // run in the Pancake level opened directly.
 public class MiniGameTests : GameTest
 {

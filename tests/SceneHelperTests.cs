@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 15: the scene helpers; the build-target rules run in both builds (.ci/run runs this class in
+// The scene helpers; the build-target rules run in both builds (.ci/run runs this class in
 // the Android build too).
 public class SceneHelperTests : GameTest
 {

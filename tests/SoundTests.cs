@@ -3,7 +3,7 @@ using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8, 9, 12, 13: interface sounds, a mini-game's sound, the bumpers and the music.
+// Interface sounds, a mini-game's sound, the bumpers and the music.
 public class SoundTests : GameTest
 {
     private string[] OneShots(string prefix)

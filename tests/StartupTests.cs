@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Job 1: start-up through AppInitializer, as the example builds the first scene.
+// Start-up through AppInitializer, as the example builds the first scene.
 public class StartupTests : GameTest
 {
     private static string Shipped([CallerFilePath] string test = "")
