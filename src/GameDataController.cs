@@ -17,10 +17,6 @@ public class GameDataController : MonoBehaviour
             {
                 GameObject go = Instantiate(Resources.Load("_GameDataController", typeof(GameObject))) as GameObject;
                 _instance = go.GetComponent<GameDataController>();
-                if (_instance != null)
-                {
-                    DontDestroyOnLoad(_instance.gameObject);
-                }
             }
 
             return _instance;
